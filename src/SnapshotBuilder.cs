@@ -23,7 +23,7 @@ internal static class SnapshotBuilder {
         Dictionary<string, string> projecting = new Dictionary<string, string>();
         projecting.Add("fromX", ScreenHelper.Round(fromPosition.ScreenPosition.x).ToString());
         projecting.Add("fromY", ScreenHelper.Round(fromPosition.ScreenPosition.y).ToString());
-        projecting.Add("x", ScreenHelper.Round(toPosition.ScreenPosition.x).ToString());
+        projecting.Add("toX", ScreenHelper.Round(toPosition.ScreenPosition.x).ToString());
         projecting.Add("toY", ScreenHelper.Round(toPosition.ScreenPosition.y).ToString());
         projecting.Add("to", "projectingPosition");
         hitEntity.Add("projectingPosition", projecting);
