@@ -129,8 +129,8 @@ internal static class SnapshotBuilder {
         Vector3 screenMax = camera.WorldToScreenPoint(max);
         // The rectangle is clipped to the screen on each axis. For example, with a 1080 wide
         // screen, screenMin.x -50 and screenMax.x 200 give a visible width of 200.
-        float visibleWidth = Math.Min((float)Screen.width, screenMax.x) - Math.Max(0f, screenMin.x);
-        float visibleHeight = Math.Min((float)Screen.height, screenMax.y) - Math.Max(0f, screenMin.y);
+        float visibleWidth = Math.Min(Screen.width, screenMax.x) - Math.Max(0f, screenMin.x);
+        float visibleHeight = Math.Min(Screen.height, screenMax.y) - Math.Max(0f, screenMin.y);
         // Written as !(h > 0) so that a NaN height also zeroes both sizes. Only a positive width
         // and height count as on screen.
         if (visibleWidth <= 0f || !(visibleHeight > 0f)) {
