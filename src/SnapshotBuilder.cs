@@ -45,47 +45,47 @@ internal static class SnapshotBuilder {
     }
 
     private static Dictionary<string, object> BuildEntityMap(List<SceneRecord> records) {
-        Dictionary<string, object> dictionary = new Dictionary<string, object>();
-        foreach (SceneRecord current in records) {
+        Dictionary<string, object> entities = new Dictionary<string, object>();
+        foreach (SceneRecord record in records) {
             // Null entries are skipped rather than reported.
-            if (current == null) {
+            if (record == null) {
                 continue;
             }
             // Dictionary.Add throws on a repeated Id, so records must have distinct Ids.
-            dictionary.Add(current.Id, BuildEntityData(current));
+            entities.Add(record.Id, BuildEntityData(record));
         }
-        return dictionary;
+        return entities;
     }
 
     private static Dictionary<string, object> BuildEntityData(SceneRecord record) {
-        Dictionary<string, object> dictionary = new Dictionary<string, object>();
+        Dictionary<string, object> entity = new Dictionary<string, object>();
         GameObject target = record.gameObject;
-        dictionary.Add("bounds", GetScreenBounds(target));
-        dictionary.Add("visibleBounds", GetVisibleBounds(target));
+        entity.Add("bounds", GetScreenBounds(target));
+        entity.Add("visibleBounds", GetVisibleBounds(target));
         EntityFlags flags = record.GetFlags();
-        dictionary.Add("isTrigger", flags.IsTrigger.ToString());
-        dictionary.Add("inEditor", flags.InEditor.ToString());
+        entity.Add("isTrigger", flags.IsTrigger.ToString());
+        entity.Add("inEditor", flags.InEditor.ToString());
         // -1 marks an object without a Renderer, since a real alpha is never negative.
         float alpha = -1f;
         if (target.GetComponent<Renderer>() != null) {
             alpha = target.GetComponent<Renderer>().material.color.a;
         }
-        dictionary.Add("alphaRatio", alpha.ToString());
-        return dictionary;
+        entity.Add("alphaRatio", alpha.ToString());
+        return entity;
     }
 
     private static Dictionary<string, string> GetScreenBounds(GameObject target) {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> bounds = new Dictionary<string, string>();
         // When an object has both collider kinds, the 3D Collider's bounds are used.
         bool noCollider = target.GetComponent<Collider>() == null;
         // With no collider of either kind, a zero rectangle tagged "none" is reported.
         if (noCollider && target.GetComponent<Collider2D>() == null) {
-            dictionary.Add("x", "0");
-            dictionary.Add("y", "0");
-            dictionary.Add("width", "0");
-            dictionary.Add("height", "0");
-            dictionary.Add("to", "none");
-            return dictionary;
+            bounds.Add("x", "0");
+            bounds.Add("y", "0");
+            bounds.Add("width", "0");
+            bounds.Add("height", "0");
+            bounds.Add("to", "none");
+            return bounds;
         }
         Vector3 max = noCollider
             ? target.GetComponent<Collider2D>().bounds.max
@@ -97,27 +97,27 @@ internal static class SnapshotBuilder {
         Vector3 screenMax = ScreenHelper.GetCamera().WorldToScreenPoint(max);
         float height = screenMax.y - screenMin.y;
         float width = screenMax.x - screenMin.x;
-        dictionary.Add("x", ScreenHelper.Round(screenMin.x).ToString());
+        bounds.Add("x", ScreenHelper.Round(screenMin.x).ToString());
         // Screen y grows upward, so screenMin.y plus height is the rectangle's top edge. For
         // example, min y 100 and max y 250 give height 150 and y 250.
-        dictionary.Add("y", ScreenHelper.Round(screenMin.y + height).ToString());
-        dictionary.Add("width", ScreenHelper.Round(width).ToString());
-        dictionary.Add("height", ScreenHelper.Round(height).ToString());
-        dictionary.Add("to", "projectingPosition");
-        return dictionary;
+        bounds.Add("y", ScreenHelper.Round(screenMin.y + height).ToString());
+        bounds.Add("width", ScreenHelper.Round(width).ToString());
+        bounds.Add("height", ScreenHelper.Round(height).ToString());
+        bounds.Add("to", "projectingPosition");
+        return bounds;
     }
 
     private static Dictionary<string, string> GetVisibleBounds(GameObject target) {
         Camera camera = ScreenHelper.GetCamera();
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        Dictionary<string, string> bounds = new Dictionary<string, string>();
         bool noCollider = target.GetComponent<Collider>() == null;
         if (noCollider && target.GetComponent<Collider2D>() == null) {
-            dictionary.Add("x", "0");
-            dictionary.Add("y", "0");
-            dictionary.Add("width", "0");
-            dictionary.Add("height", "0");
-            dictionary.Add("to", "none");
-            return dictionary;
+            bounds.Add("x", "0");
+            bounds.Add("y", "0");
+            bounds.Add("width", "0");
+            bounds.Add("height", "0");
+            bounds.Add("to", "none");
+            return bounds;
         }
         Vector3 max = noCollider
             ? target.GetComponent<Collider2D>().bounds.max
@@ -138,11 +138,11 @@ internal static class SnapshotBuilder {
             visibleHeight = 0f;
         }
         // Only the size of the visible part is reported; its position stays "0".
-        dictionary.Add("x", "0");
-        dictionary.Add("y", "0");
-        dictionary.Add("width", ScreenHelper.Round(visibleWidth).ToString());
-        dictionary.Add("height", ScreenHelper.Round(visibleHeight).ToString());
-        dictionary.Add("to", "visibleArea");
-        return dictionary;
+        bounds.Add("x", "0");
+        bounds.Add("y", "0");
+        bounds.Add("width", ScreenHelper.Round(visibleWidth).ToString());
+        bounds.Add("height", ScreenHelper.Round(visibleHeight).ToString());
+        bounds.Add("to", "visibleArea");
+        return bounds;
     }
 }
